@@ -1,0 +1,36 @@
+using System.Windows;
+
+namespace SynoVan
+{
+    public partial class ReadmeWindow_12 : Window
+    {
+        /// <summary>
+        /// Readme of the 12 edition. Next opens its folder selection page, Back the title screen.
+        /// </summary>
+        public ReadmeWindow_12()
+        {
+            InitializeComponent();
+        }
+        private void click_next(object sender, RoutedEventArgs e)
+        {
+            PageSelection_12 selectionPage = new PageSelection_12();
+            selectionPage.Show();
+            this.Close();
+        }
+        private void click_prev(object sender, RoutedEventArgs e)
+        {
+            TitleScreen titleScreen = new TitleScreen();
+            titleScreen.Show();
+            this.Close();
+        }
+        private void minimize_window_b(object sender, RoutedEventArgs e)
+        {
+            this.WindowState = WindowState.Minimized;
+        }
+        private void close_window_b(object sender, RoutedEventArgs e)
+        {
+            QBox shutdown_com = new QBox();
+            shutdown_com.ShowDialog();
+        }
+    }
+}
