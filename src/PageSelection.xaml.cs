@@ -54,8 +54,11 @@ namespace SynoVan
         {
 
             var FolderSelect_Dialog = new System.Windows.Forms.FolderBrowserDialog();
-            // If the dialog is cancelled, SelectedPath stays empty, so Next stays disabled.
-            FolderSelect_Dialog.ShowDialog();
+            // If the dialog is cancelled, the folder chosen before stays.
+            if (FolderSelect_Dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+            {
+                return;
+            }
             this.install_folder_label.Text = FolderSelect_Dialog.SelectedPath;
             if (install_folder_label.Text == "")
             {
@@ -145,10 +148,11 @@ namespace SynoVan
         /// </summary>
         private void checkForGameFiles_Tick(object sender, EventArgs e)
         {
-            // An empty path re-enables the window buttons, but this timer is not stopped, so the
-            // tick repeats every 3 s.
+            // An empty path stops this timer and re-enables the window buttons, so a later Next
+            // starts a single new pair of timers.
             if (install_folder_label.Text == "")
             {
+                checkForGameFiles.Stop();
                 gfx_button_next.IsEnabled = false;
                 minimize_window.IsEnabled = true;
                 close_window.IsEnabled = true;
@@ -167,10 +171,9 @@ namespace SynoVan
 
                     #region PATCH 0 FILE BACKUP
 
-                    string backup_bat_file = "bf4_backup_ori.bat";
+                    string backup_bat_file = install_dir + "\\bf4_backup_ori.bat";
 
-                    // This existence check uses a path relative to the current working directory.
-                    // The process below always runs the file from the game folder.
+                    // The file is looked for in the game folder, where the process below runs it.
                     if (System.IO.File.Exists(@backup_bat_file)) //Check bf4 backup file in folder, if exist start .bat
                     {
                         Process process = new System.Diagnostics.Process();
@@ -181,6 +184,7 @@ namespace SynoVan
                         // WaitForExit keeps the backup finishing before the translated files below
                         // are written over the same locations.
                         process.WaitForExit();
+                        process.Dispose();
                     }
                     else  //if not exist create and start .bat
                     {
@@ -193,6 +197,7 @@ namespace SynoVan
                         process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                         process.Start();
                         process.WaitForExit();
+                        process.Dispose();
                     }
                     #endregion
 
@@ -201,9 +206,8 @@ namespace SynoVan
                     VersionSelector.Extract("SynoVan", bf4_backup_installFolder, "cas_patch_11_sha1", "en.toc");
 
                     //UNINSTALLER
-                    string checkUnInstaller = "Battlefield 4 TR Yama Kaldir.exe";
-                    // An existing uninstaller is left as is. This check also uses a path relative
-                    // to the working directory.
+                    string checkUnInstaller = install_dir + "\\Battlefield 4 TR Yama Kaldir.exe";
+                    // An existing uninstaller in the game folder is left as is.
                     if (System.IO.File.Exists(@checkUnInstaller))
                     {
                     }
@@ -224,13 +228,16 @@ namespace SynoVan
                 }
                 else
                 {
+                    // The timers stop before the box opens, as the dispatcher goes on ticking them
+                    // while it is shown.
+                    checkForGameFiles.Stop();
+                    playLGFX.Stop();
                     var FoundSp = System.Windows.MessageBox.Show("Seçilen klasörde oyun bulunamadı. Lütfen doğru klasörü seçtiğinizden emin olun, eğer hangi klasörü seçeceğinizi bilmiyorsanız, hemen aşağıdaki '?' butonuna tıklayarak, kurulum hakkında bilgi alabilirsiniz.",
                                                         "Hata",
                                                         MessageBoxButton.OK,
                                                         MessageBoxImage.Hand);
                     // Both branches do the same thing, because an OK-only box has no other real
-                    // choice. The timers stop and every button is re-enabled so the user can pick
-                    // another folder.
+                    // choice. Every button is re-enabled so the user can pick another folder.
                     if (FoundSp == MessageBoxResult.OK)
                     {
                         checkForGameFiles.Stop();

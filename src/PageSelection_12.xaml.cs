@@ -53,13 +53,16 @@ namespace SynoVan
         }
 
         /// <summary>
-        /// The dialog result is not read, so SelectedPath is used even after Cancel. Setting Text
-        /// raises Install_folder_label_TextChanged, which tests for the game file.
+        /// Cancel keeps the folder chosen before. Setting Text raises
+        /// Install_folder_label_TextChanged, which tests for the game file.
         /// </summary>
         private void FolderSelect_Button_Click(object sender, RoutedEventArgs e)
         {
             Forms.FolderBrowserDialog folderSelect = new Forms.FolderBrowserDialog();
-            folderSelect.ShowDialog();
+            if (folderSelect.ShowDialog() != Forms.DialogResult.OK)
+            {
+                return;
+            }
             // The TextChanged handler has already run by now. The branch below can enable Next for
             // any non-empty folder.
             this.install_folder_label.Text = folderSelect.SelectedPath;
@@ -172,9 +175,8 @@ namespace SynoVan
                 {
                     string gameInstallPath = this.install_folder_label.Text;
                     string patchFilePath = this.install_folder_label.Text + "\\Update\\Patch\\Data\\Win32\\Loc";
-                    // This relative path is tested against the process working directory, while
-                    // the script is always started from the game folder.
-                    string backupCheckPath = "bf4_backup_ori.bat";
+                    // The script is looked for in the game folder, where it is always started from.
+                    string backupCheckPath = gameInstallPath + "\\bf4_backup_ori.bat";
                     if (System.IO.File.Exists(backupCheckPath))
                     {
                         // The script runs in the game folder and must exit before the patch files
@@ -185,6 +187,7 @@ namespace SynoVan
                         process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                         process.Start();
                         process.WaitForExit();
+                        process.Dispose();
                     }
                     else
                     {
@@ -195,15 +198,15 @@ namespace SynoVan
                         process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                         process.Start();
                         process.WaitForExit();
+                        process.Dispose();
                     }
 
                     // These are the localisation files for this edition. They are written only
                     // after the backup has finished.
                     VersionSelector.Extract("SynoVan", patchFilePath, "cas_patch_12_sha1", "en.sb");
                     VersionSelector.Extract("SynoVan", patchFilePath, "cas_patch_12_sha1", "en.toc");
-                    // This is also tested relative to the working directory. The uninstaller is
-                    // unpacked into the game folder.
-                    string uninstallCheckPath = "Battlefield 4 TR Yama Kaldir.exe";
+                    // This also looks in the game folder, where the uninstaller is unpacked.
+                    string uninstallCheckPath = gameInstallPath + "\\Battlefield 4 TR Yama Kaldir.exe";
 
                     if (System.IO.File.Exists(uninstallCheckPath))
                     {
@@ -224,8 +227,11 @@ namespace SynoVan
                 }
                 else
                 {
-                    // The dialog has only an OK button, so both branches are the same. They
-                    // restore what click_next disabled.
+                    // The timers stop before the box opens, as the dispatcher goes on ticking them
+                    // while it is shown. The dialog has only an OK button, so both branches are the
+                    // same. They restore what click_next disabled.
+                    this.checkForGameFiles.Stop();
+                    this.playLGFX.Stop();
                     if (MessageBox.Show("Seçilen klasörde oyun bulunamadı. Lütfen doğru klasörü seçtiğinizden emin olun, eğer hangi klasörü seçeceğinizi bilmiyorsanız, hemen aşağıdaki '?' butonuna tıklayarak, kurulum hakkında bilgi alabilirsiniz.",
                         "Hata",
                         MessageBoxButton.OK,

@@ -57,14 +57,16 @@ namespace SynoVan
         }
 
         /// <summary>
-        /// The dialog result is not read, so on Cancel SelectedPath still gives whatever it held,
-        /// and that becomes the label text. Setting Text also raises
+        /// Cancel keeps the folder chosen before. Setting Text also raises
         /// Install_folder_label_TextChanged, which runs the stricter game-file test.
         /// </summary>
         private void FolderSelect_Button_Click(object sender, RoutedEventArgs e)
         {
             Forms.FolderBrowserDialog folderSelect = new Forms.FolderBrowserDialog();
-            folderSelect.ShowDialog();
+            if (folderSelect.ShowDialog() != Forms.DialogResult.OK)
+            {
+                return;
+            }
             // After this line the TextChanged handler has already run. The branch below can then
             // enable Next for any non-empty folder, even one without the game file.
             this.install_folder_label.Text = folderSelect.SelectedPath;
@@ -181,10 +183,8 @@ namespace SynoVan
                 {
                     string gameInstallPath = this.install_folder_label.Text;
                     string patchFilePath = this.install_folder_label.Text + "\\Update\\Patch\\Data\\Win32\\Loc";
-                    // This path is relative, so File.Exists looks in the process working
-                    // directory, not the game folder. The script is always run from the game
-                    // folder, though.
-                    string backupCheckPath = "bf4_backup_ori.bat";
+                    // The script is looked for in the game folder, where it is always run from.
+                    string backupCheckPath = gameInstallPath + "\\bf4_backup_ori.bat";
                     if (System.IO.File.Exists(backupCheckPath))
                     {
                         // The script runs with the game folder as its working directory, so any
@@ -196,6 +196,7 @@ namespace SynoVan
                         process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                         process.Start();
                         process.WaitForExit();
+                        process.Dispose();
                     }
                     else
                     {
@@ -208,6 +209,7 @@ namespace SynoVan
                         process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                         process.Start();
                         process.WaitForExit();
+                        process.Dispose();
                     }
 
                     // These run only after the backup has finished. Both files go into the
@@ -215,9 +217,9 @@ namespace SynoVan
                     // resource set for this edition.
                     VersionSelector.Extract("SynoVan", patchFilePath, "cas_patch_origin_sha1", "en.sb");
                     VersionSelector.Extract("SynoVan", patchFilePath, "cas_patch_origin_sha1", "en.toc");
-                    // Like the backup check, this relative path is tested against the process
-                    // working directory. The uninstaller is unpacked into the game folder.
-                    string uninstallCheckPath = "Battlefield 4 TR Yama Kaldir.exe";
+                    // Like the backup check, this looks in the game folder, where the uninstaller
+                    // is unpacked.
+                    string uninstallCheckPath = gameInstallPath + "\\Battlefield 4 TR Yama Kaldir.exe";
 
                     if (System.IO.File.Exists(uninstallCheckPath))
                     {
@@ -238,8 +240,11 @@ namespace SynoVan
                 }
                 else
                 {
-                    // The dialog has only an OK button, so both branches do the same thing. They
-                    // stop the timers and give back every control that click_next disabled.
+                    // The timers stop before the box opens, as the dispatcher goes on ticking them
+                    // while it is shown. The dialog has only an OK button, so both branches do the
+                    // same thing. They give back every control that click_next disabled.
+                    this.checkForGameFiles.Stop();
+                    this.playLGFX.Stop();
                     if (MessageBox.Show("Seçilen klasörde oyun bulunamadı. Lütfen doğru klasörü seçtiğinizden emin olun, eğer hangi klasörü seçeceğinizi bilmiyorsanız, hemen aşağıdaki '?' butonuna tıklayarak, kurulum hakkında bilgi alabilirsiniz.",
                         "Hata",
                         MessageBoxButton.OK,
