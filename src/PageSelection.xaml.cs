@@ -26,8 +26,7 @@ namespace SynoVan
         }
 
         /// <summary>
-        /// An empty path disables Next. Opacity is a 0–1 range, so the value 100 just renders fully
-        /// opaque.
+        /// An empty path disables Next.
         /// </summary>
         private void setNextPageButton()
         {
@@ -35,12 +34,12 @@ namespace SynoVan
             {
                 gfx_button_next.IsEnabled = false;
                 gfx_button_next.Opacity = 0.5;
-                gfx_button_prev.Opacity = 100;
+                gfx_button_prev.Opacity = 1;
             }
             else
             {
                 gfx_button_next.IsEnabled = true;
-                gfx_button_next.Opacity = 100;
+                gfx_button_next.Opacity = 1;
                 gfx_button_prev.Opacity = 0.7;
             }
         }
@@ -64,12 +63,12 @@ namespace SynoVan
             {
                 gfx_button_next.IsEnabled = false;
                 gfx_button_next.Opacity = 0.5;
-                gfx_button_prev.Opacity = 100;
+                gfx_button_prev.Opacity = 1;
             }
             else
             {
                 gfx_button_next.IsEnabled = true;
-                gfx_button_next.Opacity = 100;
+                gfx_button_next.Opacity = 1;
                 gfx_button_prev.Opacity = 0.7;
             }
         }
@@ -341,7 +340,7 @@ namespace SynoVan
             {
                 gfx_button_next.IsEnabled = false;
                 gfx_button_next.Opacity = 0.5;
-                gfx_button_prev.Opacity = 100;
+                gfx_button_prev.Opacity = 1;
             }
             else
             {
@@ -349,14 +348,14 @@ namespace SynoVan
                 if (System.IO.File.Exists(@checkbf4file))
                 {
                     gfx_button_next.IsEnabled = true;
-                    gfx_button_next.Opacity = 100;
+                    gfx_button_next.Opacity = 1;
                     gfx_button_prev.Opacity = 0.7;
                 }
                 else
                 {
                     gfx_button_next.IsEnabled = false;
                     gfx_button_next.Opacity = 0.5;
-                    gfx_button_prev.Opacity = 100;
+                    gfx_button_prev.Opacity = 1;
                 }
             }
         }

@@ -26,8 +26,7 @@ namespace SynoVan
         DispatcherTimer swapToInstallPage;
 
         /// <summary>
-        /// Only the text being empty or not decides the state here. Opacity is clamped to 0..1, so
-        /// 100 shows as fully opaque.
+        /// Only the text being empty or not decides the state here.
         /// </summary>
         void setNextPageButton()
         {
@@ -35,12 +34,12 @@ namespace SynoVan
             {
                 this.gfx_button_next.IsEnabled = false;
                 this.gfx_button_next.Opacity = .5;
-                this.gfx_button_prev.Opacity = 100;
+                this.gfx_button_prev.Opacity = 1;
             }
             else
             {
                 this.gfx_button_next.IsEnabled = true;
-                this.gfx_button_next.Opacity = 100;
+                this.gfx_button_next.Opacity = 1;
                 this.gfx_button_prev.Opacity = 0.7;
             }
         }
@@ -70,12 +69,12 @@ namespace SynoVan
             {
                 this.gfx_button_next.IsEnabled = false;
                 this.gfx_button_next.Opacity = .5;
-                this.gfx_button_prev.Opacity = 100;
+                this.gfx_button_prev.Opacity = 1;
             }
             else
             {
                 this.gfx_button_next.IsEnabled = true;
-                this.gfx_button_next.Opacity = 100;
+                this.gfx_button_next.Opacity = 1;
                 this.gfx_button_prev.Opacity = 0.7;
             }
         }
@@ -333,12 +332,12 @@ namespace SynoVan
             {
                 this.gfx_button_next.IsEnabled = false;
                 this.gfx_button_next.Opacity = .5;
-                this.gfx_button_prev.Opacity = 100;
+                this.gfx_button_prev.Opacity = 1;
             }
             else
             {
                 this.gfx_button_next.IsEnabled = true;
-                this.gfx_button_next.Opacity = 100;
+                this.gfx_button_next.Opacity = 1;
                 this.gfx_button_prev.Opacity = 0.7;
             }
         }

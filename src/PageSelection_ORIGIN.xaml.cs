@@ -27,7 +27,7 @@ namespace SynoVan
 
         /// <summary>
         /// Only the text being empty or not decides the state here; whether the game file exists is
-        /// checked elsewhere. Opacity is clamped to 0..1, so 100 shows the same as 1.
+        /// checked elsewhere.
         /// </summary>
         void setNextPageButton()
         {
@@ -35,12 +35,12 @@ namespace SynoVan
             {
                 this.gfx_button_next.IsEnabled = false;
                 this.gfx_button_next.Opacity = .5;
-                this.gfx_button_prev.Opacity = 100;
+                this.gfx_button_prev.Opacity = 1;
             }
             else
             {
                 this.gfx_button_next.IsEnabled = true;
-                this.gfx_button_next.Opacity = 100;
+                this.gfx_button_next.Opacity = 1;
                 this.gfx_button_prev.Opacity = 0.7;
             }
         }
@@ -74,12 +74,12 @@ namespace SynoVan
             {
                 this.gfx_button_next.IsEnabled = false;
                 this.gfx_button_next.Opacity = .5;
-                this.gfx_button_prev.Opacity = 100;
+                this.gfx_button_prev.Opacity = 1;
             }
             else
             {
                 this.gfx_button_next.IsEnabled = true;
-                this.gfx_button_next.Opacity = 100;
+                this.gfx_button_next.Opacity = 1;
                 this.gfx_button_prev.Opacity = 0.7;
             }
         }
@@ -349,12 +349,12 @@ namespace SynoVan
             {
                 this.gfx_button_next.IsEnabled = false;
                 this.gfx_button_next.Opacity = .5;
-                this.gfx_button_prev.Opacity = 100;
+                this.gfx_button_prev.Opacity = 1;
             }
             else
             {
                 this.gfx_button_next.IsEnabled = true;
-                this.gfx_button_next.Opacity = 100;
+                this.gfx_button_next.Opacity = 1;
                 this.gfx_button_prev.Opacity = 0.7;
             }
         }
