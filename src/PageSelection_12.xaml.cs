@@ -127,7 +127,7 @@ namespace SynoVan
             {
                 // For example, C:\Games\BF4 becomes
                 // C:\Games\BF4\Data\Win32\Levels\SP\SP_Suez\SP_Suez.sb.
-                string mapFilePath = this.install_folder_label.Text + "\\Data\\Win32\\Levels\\SP\\SP_Suez\\SP_Suez" + ".sb";
+                string mapFilePath = this.install_folder_label.Text + "\\Data\\Win32\\Levels\\SP\\SP_Suez\\SP_Suez.sb";
                 if (System.IO.File.Exists(mapFilePath))
                 {
                     this.loading_gfx.Visibility = Visibility.Visible;
@@ -169,7 +169,7 @@ namespace SynoVan
             }
             else
             {
-                string mapFilePath = this.install_folder_label.Text + "\\Data\\Win32\\Levels\\SP\\SP_Suez\\SP_Suez" + ".sb";
+                string mapFilePath = this.install_folder_label.Text + "\\Data\\Win32\\Levels\\SP\\SP_Suez\\SP_Suez.sb";
                 if (System.IO.File.Exists(mapFilePath))
                 {
                     string gameInstallPath = this.install_folder_label.Text;
@@ -280,7 +280,7 @@ namespace SynoVan
             }
             else
             {
-                string mapFilePath = this.install_folder_label.Text + "\\Data\\Win32\\Levels\\SP\\SP_Suez\\SP_Suez" + ".sb";
+                string mapFilePath = this.install_folder_label.Text + "\\Data\\Win32\\Levels\\SP\\SP_Suez\\SP_Suez.sb";
                 if (System.IO.File.Exists(mapFilePath))
                 {
 
@@ -328,7 +328,7 @@ namespace SynoVan
         /// </summary>
         private void Install_folder_label_TextChanged(object sender, System.Windows.Controls.TextChangedEventArgs e)
         {
-            if ((this.install_folder_label.Text == "") || (System.IO.File.Exists(this.install_folder_label.Text + "\\Data\\Win32\\Levels\\SP\\SP_Suez\\SP_Suez" + ".sb") == false))
+            if ((this.install_folder_label.Text == "") || (System.IO.File.Exists(this.install_folder_label.Text + "\\Data\\Win32\\Levels\\SP\\SP_Suez\\SP_Suez.sb") == false))
             {
                 this.gfx_button_next.IsEnabled = false;
                 this.gfx_button_next.Opacity = .5;
